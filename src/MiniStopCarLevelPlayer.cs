@@ -69,7 +69,7 @@ public class MiniStopCarLevelPlayer : MonoBehaviour
 
         if (collision.gameObject.tag == "Car")
         {
-            _tweener.TogglePause();
+            if (_tweener != null) _tweener.TogglePause();
             _DB.animation.Play("Hit", 1);
             _DB.AddDBEventListener("complete", OnDes);
         }

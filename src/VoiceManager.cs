@@ -73,7 +73,7 @@ public class VoiceManager : MonoBehaviour
         _voiceSource.clip = null;
     }
 
-    public void PlayVoices(string [] voiceNames)
+    public void PlayVoices(params string [] voiceNames)
     {
         if (voiceNames == null || voiceNames.Length <= 0)
         {
