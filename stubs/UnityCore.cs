@@ -24,6 +24,7 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => o != null;
         public override bool Equals(object o) => o is Object other ? this == other : o == null && destroyed;
         public override int GetHashCode() => base.GetHashCode();
+        public override string ToString() => name + " (" + GetType().FullName + ")";
 
         public static T Instantiate<T>(T original) where T : Object => EngineHost.Clone(original);
         public static void Destroy(Object obj, float t = 0f) => EngineHost.Destroy(obj, t);
