@@ -62,13 +62,7 @@ public static partial class Scenes
 
         // one clean bottle per finished cup, top right
         var ui = Build.UI("WashBottleUI");
-        var marks = Enumerable.Range(1, 3).Select(i =>
-        {
-            var mark = Build.UI("CleanBottle" + i, ui.transform, 560 + 100 * i, 450);
-            mark.AddComponent<Image>();
-            mark.SetActive(false);
-            return (object)mark;
-        }).ToArray();
+        var marks = Build.HiddenImages("CleanBottle", ui.transform, 3, 660, 450, 100);
         var ps = Build.UI("Ps_Bottle", ui.transform, 760, 450).AddComponent<ParticleSystem>();
         Build.Add<WashBottleUIMgr>(ui, "_goArr", marks, "_psBottle", ps);
     }

@@ -83,13 +83,7 @@ public static partial class Scenes
 
         // one mark per finished bottle, top right
         var ui = Build.UI("TitleUI");
-        var marks = Enumerable.Range(1, 3).Select(i =>
-        {
-            var mark = Build.UI("Mark" + i, ui.transform, 600 + 100 * i, 450);
-            mark.AddComponent<Image>();
-            mark.SetActive(false);
-            return (object)mark;
-        }).ToArray();
+        var marks = Build.HiddenImages("Mark", ui.transform, 3, 700, 450, 100);
         Build.Add<YogurtTitleUIMgr>(ui, "_goArr", marks);
     }
 }

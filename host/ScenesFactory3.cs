@@ -20,13 +20,7 @@ public static partial class Scenes
         mask.SetActive(false);
         var tips = Build.UI("Tips", canvas.transform, 0, 11);
         tips.AddComponent<Image>();
-        var tipsObj = Enumerable.Range(1, 3).Select(i =>
-        {
-            var t = Build.UI("TipsYogurt" + i, tips.transform, -3 + 3 * (i - 1), 0);
-            t.AddComponent<Image>();
-            t.SetActive(false);
-            return (object)t;
-        }).ToArray();
+        var tipsObj = Build.HiddenImages("TipsYogurt", tips.transform, 3, -3, 0, 3);
         var containers = Enumerable.Range(1, 5).Select(i => (object)Build.UI("Container" + i, canvas.transform, -1.5f, 0)).ToArray();
 
         // the button raycasts through its bottle image (child 0)
