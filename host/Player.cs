@@ -19,6 +19,18 @@ public static class Player
 
     static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
+    /// <summary>Takes an optional trailing N (the N-th of same-named objects, from 1) off the name.</summary>
+    static int Nth(ref string arg)
+    {
+        int last = arg.LastIndexOf(' ');
+        if (last > 0 && int.TryParse(arg.Substring(last + 1), out int index))
+        {
+            arg = arg.Substring(0, last);
+            return index;
+        }
+        return 1;
+    }
+
     /// <summary>Runs one command line; false after quit.</summary>
     public static bool Execute(string line)
     {
@@ -33,9 +45,7 @@ public static class Player
             case "scene": EngineHost.LoadScene(arg); break;
             case "wait": EngineHost.Wait(F(arg)); break;
             case "click":
-                int last = arg.LastIndexOf(' '), index = 1;
-                if (last > 0 && int.TryParse(arg.Substring(last + 1), out index)) arg = arg.Substring(0, last);
-                else index = 1;
+                int index = Nth(ref arg);
                 if (!EngineHost.ClickUI(arg, index)) EngineHost.Print("no active object " + arg);
                 EngineHost.Step();
                 EngineHost.Step();
@@ -66,8 +76,9 @@ public static class Player
                 break;
             case "gui": EngineHost.PressGui(arg); EngineHost.Step(); break;
             case "show":
-                var go = EngineHost.objects.FirstOrDefault(g => g.name == arg && g.activeInHierarchy)
-                         ?? EngineHost.objects.FirstOrDefault(g => g.name == arg);
+                int n = Nth(ref arg);
+                var go = EngineHost.objects.Where(g => g.name == arg && g.activeInHierarchy).Skip(n - 1).FirstOrDefault()
+                         ?? EngineHost.objects.Where(g => g.name == arg).Skip(n - 1).FirstOrDefault();
                 EngineHost.Print(go == null ? "no object " + arg : EngineHost.Describe(go));
                 break;
             case "pause": EngineHost.Pause(true); break;

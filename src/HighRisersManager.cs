@@ -34,7 +34,7 @@ public class HighRisersManager : Singleton<HighRisersManager>
         }
         _high = Mathf.Clamp(_high + 1.5f, 0, _maxHigh);
         _ui.SetHighTextUI(_high);
-        if (_high >= _maxHigh)
+        if (Mathf.CeilToInt(_high) >= _maxHigh)
         {
             _isClimb = false;
             _ui.SetNextUI();

@@ -67,6 +67,7 @@ public class YogurtTitleMgr : MonoBehaviour
         }
         else
         {
+            _count = 0;//三个瓶子完成，下次进入关卡重新开始
             Singleton<AudioManager>.Instance.PlayEffect("闪亮3");
             GameObject.Find("Ps_Shiny_Star1").GetComponent<ParticleSystem>().Play();
             SingletonMono<WaitToDoSomething>.Instance.

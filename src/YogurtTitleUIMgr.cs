@@ -41,6 +41,7 @@ WaitForTimeToDo(0.8f, () => {
     _goArr[_index].SetActive(true);
     _goArr[_index].transform.DOPunchScale(new Vector3(.3f, .3f, .3f), 0.3f, 10, 1);
     _index++;
+    if (_index >= _goArr.Length) _index = 0;//全部完成，下次进入关卡重新开始
 });
 
 

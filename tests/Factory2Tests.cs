@@ -72,6 +72,19 @@ public class Factory2Tests : Play
     }
 
     [Fact]
+    public void Label_SecondPlayInOneRun_StartsFreshAndTakesThreeBottles()
+    {
+        Run("scene 贴标签\n" + Bottle + "wait 2.1\n" + Bottle + "wait 2.1\n" + Bottle + "wait 9.5\nclick 贴标签");
+        Assert.Contains("[audio] 给瓶子贴上标签吧", Run("wait 3"));
+        Assert.Null(Find("Mark1"));
+        var output = Run(Bottle + "wait 2.1\n" + Bottle + "wait 2.1\n" + Bottle + "wait 1");
+        Assert.Equal(2, output.Count(l => l == "[scene] 贴标签"));
+        Assert.Single(output, "[audio] 闪亮3");
+        Assert.NotNull(Find("Mark3"));
+        NoErrors();
+    }
+
+    [Fact]
     public void MakeYogurt_StepButtonsOpenOnlyInOrder()
     {
         var output = Run("scene 制作酸奶\nwait 0.1\nclick Step1_2\nclick Step1_3");

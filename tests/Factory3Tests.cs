@@ -25,12 +25,13 @@ public class Factory3Tests : Play
             .Where(g => g.GetComponent<YogurtCtrl>().IsBadYogurt == bad).ToList();
     }
 
-    // the clones all are "酸奶(Clone)": `click NAME N` takes the N-th, in container order
-    void Click(GameObject yogurt)
+    // the clones all are "酸奶(Clone)": `click NAME N` and `show NAME N` take the N-th, in container order
+    static int Nth(GameObject yogurt)
     {
         var p = yogurt.transform.parent;
-        Run("click 酸奶(Clone) " + (Enumerable.Range(0, p.childCount).First(i => p.GetChild(i).gameObject == yogurt) + 1));
+        return Enumerable.Range(0, p.childCount).First(i => p.GetChild(i).gameObject == yogurt) + 1;
     }
+    List<string> Click(GameObject yogurt) => Run("click 酸奶(Clone) " + Nth(yogurt));
 
     [Fact]
     public void Recycle_FiveRoundsOfExpiredYogurts_WinThenGameOver()
@@ -67,8 +68,11 @@ public class Factory3Tests : Play
 
         // two expired are not enough; the third opens round 2
         var bad = Yogurts(1, true);
+        Assert.Contains("Image sprite=坏", Run("show 瓶子 " + Nth(bad[0])).Single());
         Click(bad[0]);
         Click(bad[1]);
+        // an emptied yogurt has nothing left to draw and takes no click
+        Assert.Equal(new[] { "no active object 酸奶(Clone)" }, Click(bad[0]));
         Run("wait 2");
         Assert.Equal(0, Find("Container2").transform.childCount);
         Click(bad[2]);

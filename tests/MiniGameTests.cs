@@ -14,16 +14,17 @@ public class MiniGameTests : Play
     static string Taps(int n) => string.Concat(Enumerable.Repeat("tap 0 0\n", n));
     static Button Btn(string name) => Find(name).GetComponent<Button>();
     static string Text(string name) => Find(name).GetComponent<Text>().text;
-    // 50 floors at 1.5 a tap: the 34th tap reaches the goal of level 1
+    // 50 floors at 1.5 a tap: the 33rd tap shows 49.5 as 50, the goal of level 1
     const string Level1 = "scene HighRisers\nwait 1.1\nclick LevelBtn1\nwait 1.1\n";
 
     [Fact]
     public void HighRisers_Level1_TipsClimbToGoal_NextUnlocksLevel2()
     {
-        var output = Run(Level1 + Taps(33));
+        var output = Run(Level1 + Taps(32));
         Assert.Contains("[audio] 避开镂空楼层", output);
         Assert.True(Find("Level1").activeSelf);
         Assert.Null(Find("LevelPanel"));
+        Assert.Equal("48/50", Text("HighText") + Text("MaxHigh"));
         Assert.Null(Find("NextPanel"));
 
         Run(Taps(1) + "wait 1.3");
@@ -96,7 +97,7 @@ public class MiniGameTests : Play
     public void Goal_NextNeverLowersProgress_UIClicksDoNotClimb()
     {
         PlayerPrefs.SetInt("HighRisersLevel", 3);
-        Run(Level1 + "click HighText\n" + Taps(33));
+        Run(Level1 + "click HighText\n" + Taps(32));
         Assert.Null(Find("NextPanel"));
         var output = Run(Taps(1) + "wait 1.3\nclick NextBtn\nwait 0.1");
         Assert.Contains("[scene] HighRisers", output);
