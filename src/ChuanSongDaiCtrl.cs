@@ -23,6 +23,8 @@ public class ChuanSongDaiCtrl : MonoBehaviour
     private void OnDestroy()
     {
         MessageCenter.RemoveMsgListener("StartTipsFinish", OnStartTipsFinish);
+        MessageCenter.RemoveMsgListener("Alarm", OnAlarm);
+        MessageCenter.RemoveMsgListener("FinishOneBottle", OnFinishOneBottle);
     }
 
     private void OnFinishOneBottle(MessageEntity msgEntity)

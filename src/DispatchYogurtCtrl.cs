@@ -57,6 +57,7 @@ public class DispatchYogurtCtrl : MonoBehaviour
 
             if (coll.gameObject.name.Contains("Clone"))
             {
+                _isClick = false;
                 return;
             }
 

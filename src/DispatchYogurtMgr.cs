@@ -390,6 +390,7 @@ public class DispatchYogurtMgr : MonoBehaviour
         SingletonMono<WaitToDoSomething>.Instance.WaitForTimeToDo(3.5f, () =>
         {
             curRoleSide.SetActive(false);
+            Destroy(curRoleSide);
             CreateRole();
         });
     }

@@ -27,6 +27,7 @@ public class GameSelectItem : MonoBehaviour
         _btn = GetComponent<Button>();
         _btn.onClick.AddListener(() =>
         {
+            _btn.interactable = false;
             Bone.animation.Play("Click", 1);
             Singleton<AudioManager>.Instance.PlayEffect("点击关卡", false);
             VoiceManager.Instance.PlayVoices(Voice);

@@ -97,7 +97,7 @@ public class GameStartTipsMgr : MonoBehaviour
         _index++;
         // The score pass starts after _items.Length - 1 punches finish, for example after the
         // third of four items.
-        if (_index >= _items.Length - 1)
+        if (_index == _items.Length - 1)
         {
             StartCoroutine(SetScoreCircle());
         }

@@ -135,8 +135,8 @@ public class HighRisersUI : MonoBehaviour
     void SetButton(int levelindex)
     {
 
-        _levelDB.RemoveDBEventListener("complete", OnIdle);
         UnityArmatureComponent db = _levelbtns[levelindex].transform.GetComponentInChildren<UnityArmatureComponent>();
+        db.RemoveDBEventListener("complete", OnIdle);
         db.animation.Play("Unlock", 1);
         db.AddDBEventListener("complete", Unlock);
     }

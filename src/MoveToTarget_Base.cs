@@ -35,7 +35,7 @@ public class MoveToTarget_Base : MonoBehaviour {
     //鼠标按下
     protected virtual void OnMouseDown()
     {
-        if (!IsHideTips)
+        if (!IsHideTips && _isCanMove)
         {
             Singleton<Finger_Tips>.Instance.ShowFinger(transform.position, Target.transform.position + new Vector3(0, -0.5f, 0), 1.5f, true);
         }

@@ -100,6 +100,11 @@ public class VoiceManager : MonoBehaviour
             IsFinishEffect = false;
             StartCoroutine(DelayCallBack1(_voiceSource.clip.length, voiceNames));
         }
+        else
+        {
+            _index++;
+            PlayVoices(voiceNames);
+        }
 
       
     }

@@ -21,6 +21,7 @@ public class YogurtCtrl : MonoBehaviour
         if (IsBadYogurt)
         {
             Debug.Log("点击到坏的珠宝的音效");
+            _btnYogurt.interactable = false;
             Singleton<AudioManager>.Instance.PlayEffect("闪亮4", false);
             VoiceManager.Instance.PlayVoices("太棒啦");
             _yogurtTrans = transform.GetChild(0).transform;

@@ -155,8 +155,8 @@ public class Factory3Tests : Play
         Run("wait 9");
         Assert.Null(Find("Heart1").GetComponent<Image>().sprite);
 
-        // the next kid: a wrong yogurt first, then the right one
-        output = Run(TapItem(Wrong(Order[0])) + string.Concat(Order.Select(TapItem)) + Give + "wait 0.1");
+        // the next kid: a press on the yogurt, a wrong yogurt, then the right one
+        output = Run("tap -1.7 -2.5\n" + TapItem(Wrong(Order[0])) + string.Concat(Order.Select(TapItem)) + Give + "wait 0.1");
         Assert.Contains("[audio] 太好了就是这个", output);
         Assert.Equal(1, Field<int>(Mgr, "_rewardCount"));
         NoErrors();
