@@ -1,5 +1,5 @@
 /*
- * The Umeng JSON object (job 27) and the message center the levels talk through.
+ * The Umeng JSON object and the message center the levels talk through.
  */
 using System.IO;
 using System.Collections.Generic;

@@ -1,6 +1,6 @@
 /*
- * The entrance and its panels, the loading screen, the level select and the Umeng demo menu
- * (jobs 1-4, 16-20, 25, 26), and the rules they rest on.
+ * The entrance and its panels, the loading screen, the level select and the Umeng demo menu,
+ * and the rules they rest on.
  */
 using System.Linq;
 using DragonBones;
@@ -15,7 +15,7 @@ public class EntranceTests : Play
     static float Y(string name) => Find(name).transform.localPosition.y;
 
     [Fact]
-    public void Job1_Entrance_PlaysBgm_PulsesStart_AndStartOpensSelectThroughLoading()
+    public void Entrance_PlaysBgm_PulsesStart_AndStartOpensSelectThroughLoading()
     {
         Run("wait 0.5");
         Assert.Contains("[audio] BGM_1", Out);
@@ -28,7 +28,7 @@ public class EntranceTests : Play
     }
 
     [Fact]
-    public void Job2_Loading_PlaysJump_ThenOpensTheSceneNamedInSceneMgr()
+    public void Loading_PlaysJump_ThenOpensTheSceneNamedInSceneMgr()
     {
         SceneMgr.Instance.LoadNextScene("Entry");
         Assert.Contains("[scene] SceneLoading", Run("wait 0.1"));
@@ -38,7 +38,7 @@ public class EntranceTests : Play
     }
 
     [Fact]
-    public void Job3_Select_PromptsItemsOpenTheirLevels_AndTheKidWalks()
+    public void Select_PromptsItemsOpenTheirLevels_AndTheKidWalks()
     {
         Assert.Contains("[audio] 点击一个选择一个你想体验的制作环节吧", Run("scene 关卡选择\nwait 1.5"));
         var kid = Find("Kid");
@@ -58,7 +58,7 @@ public class EntranceTests : Play
     }
 
     [Fact]
-    public void Job4_Chinese_FillsTextsByObjectName_ShowsCnItems_VoicesOn()
+    public void Chinese_FillsTextsByObjectName_ShowsCnItems_VoicesOn()
     {
         Run("wait 0.1");
         Assert.Equal("关于我们", TextOf("关于我们"));
@@ -70,7 +70,7 @@ public class EntranceTests : Play
     }
 
     [Fact]
-    public void Job16_MoreGames_SlidesIn_OneButtonPerEntry_OpensItsStorePage_Closes()
+    public void MoreGames_SlidesIn_OneButtonPerEntry_OpensItsStorePage_Closes()
     {
         Run("wait 0.1\nclick BtnMoreGames\nwait 0.6");
         Assert.Equal(20, Y("MorePanel"), 2);
@@ -93,7 +93,7 @@ public class EntranceTests : Play
     }
 
     [Fact]
-    public void Job17_FanOutMenu_OpensItemsToTargets_SlidesPanel_AndCloses()
+    public void FanOutMenu_OpensItemsToTargets_SlidesPanel_AndCloses()
     {
         string[] items = { "BtnNinja", "BtnHighRisers", "BtnStopCar" };
         Run("wait 0.1");
@@ -112,7 +112,7 @@ public class EntranceTests : Play
     }
 
     [Fact]
-    public void Job18_AboutUs_OpensTheWebPage_PrivacyTextShowsAndCloses()
+    public void AboutUs_OpensTheWebPage_PrivacyTextShowsAndCloses()
     {
         Assert.Contains("[url] http://games.example/", Run("wait 0.1\nclick 关于我们"));
         Run("click 隐私协议");
@@ -123,7 +123,7 @@ public class EntranceTests : Play
     }
 
     [Fact]
-    public void Job19_ContactAndRate_CallTheActivity_AndEveryChoiceResumesTime()
+    public void ContactAndRate_CallTheActivity_AndEveryChoiceResumesTime()
     {
         Run("wait 0.1");
         var calls = new[]
@@ -142,7 +142,7 @@ public class EntranceTests : Play
     }
 
     [Fact]
-    public void Job20_MiniGames_EachButtonOpensItsGame()
+    public void MiniGames_EachButtonOpensItsGame()
     {
         foreach (var (button, scene) in new[] { ("BtnNinja", "忍者小游戏"), ("BtnHighRisers", "HighRisers"), ("BtnStopCar", "miniStopCarSmallGame") })
         {
@@ -154,14 +154,14 @@ public class EntranceTests : Play
     }
 
     [Fact]
-    public void Job25_Umeng_PauseResumeQuitReachAnalytics_AfterSceneChanges()
+    public void Umeng_PauseResumeQuitReachAnalytics_AfterSceneChanges()
     {
         var lines = Run("scene Entry\npause\nresume\nquit");
         Assert.Equal(new[] { "[umeng] onPause", "[umeng] onResume", "[umeng] onKillProcess" }, lines.Where(l => l.StartsWith("[umeng]")));
     }
 
     [Fact]
-    public void Job26_UmengDemoMenu_EachButtonLoadsItsDemo()
+    public void UmengDemoMenu_EachButtonLoadsItsDemo()
     {
         foreach (var (label, scene) in new[] { ("AnalyticsEntry", "AnalyticsEntry"), ("Push", "PushDemo"), ("Social", "SocialDemo") })
             Assert.Contains("[scene] " + scene, Run("scene Entry\nwait 0.02\ngui " + label));

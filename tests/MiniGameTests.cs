@@ -1,6 +1,6 @@
 /*
- * The mini games through the host: HighRisers (job 21), its tap hint (job 24) and the stop-car game
- * (job 22), then the rules they rest on: unlocking by saved progress, the progress guard, UI clicks,
+ * The mini games through the host: HighRisers, its tap hint and the stop-car game,
+ * then the rules they rest on: unlocking by saved progress, the progress guard, UI clicks,
  * tips once per run, again / return.
  */
 using System.Linq;

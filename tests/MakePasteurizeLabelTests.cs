@@ -1,5 +1,5 @@
 /*
- * 制作酸奶 (job 9), 巴氏消毒 (job 10) and 贴标签 (job 11) through the host, then the rules they rest on:
+ * 制作酸奶, 巴氏消毒 and 贴标签 through the host, then the rules they rest on:
  * step order, the handle's pull direction, the heat bands and the fan, the label's drop and the
  * carving time.
  */
@@ -9,7 +9,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Factory2Tests : Play
+public class MakePasteurizeLabelTests : Play
 {
     static bool Interactable(string name) => Find(name).GetComponent<Button>().interactable;
     static string Anim(string name) => Find(name).GetComponentInChildren<UnityArmatureComponent>().animation.lastAnimationState?.name;

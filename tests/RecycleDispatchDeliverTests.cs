@@ -1,5 +1,5 @@
 /*
- * 酸奶回收 (job 12), 分派食品 (job 13), 运送酸奶 (job 14) and voices (job 23) through the host, then the
+ * 酸奶回收, 分派食品, 运送酸奶 and voices through the host, then the
  * rules: only expired yogurts count, the guided order, a wrong mix, obstacles, energy, road wrap.
  */
 using System;
@@ -11,7 +11,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-public class Factory3Tests : Play
+public class RecycleDispatchDeliverTests : Play
 {
     static string Anim(string name) => Find(name).GetComponentInChildren<UnityArmatureComponent>().animation.lastAnimationState?.name;
     static float X(string name) => Find(name).transform.position.x;
@@ -274,9 +274,9 @@ public class Factory3Tests : Play
 }
 
 /// <summary>Voices in English mode: muted, still played one by one.</summary>
-public class Factory3EnglishTests : Play
+public class RecycleDispatchDeliverEnglishTests : Play
 {
-    public Factory3EnglishTests() : base(english: true) { }
+    public RecycleDispatchDeliverEnglishTests() : base(english: true) { }
 
     [Fact]
     public void Voices_SingleAndSequence_MutedInEnglish_StopAfterTheLast()

@@ -1,5 +1,5 @@
 /*
- * The level opening panel (job 5), 拔吸管 (6), 洗酸奶瓶 (7), 加酸奶 (8) and the game-over return (15),
+ * The level opening panel, 拔吸管, 洗酸奶瓶, 加酸奶 and the game-over return,
  * then the rules they rest on: the warning line, the gun's hold time, the machines' turns, the handle.
  */
 using System.Linq;
@@ -8,7 +8,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Factory1Tests : Play
+public class StrawWashFillTests : Play
 {
     // 拔吸管 from the start: the first three bottles are pulled while the conveyor waits at the warning
     // line, the next three as they pass x -6 (one every 1.5 s)
