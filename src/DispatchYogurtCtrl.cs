@@ -21,7 +21,7 @@ public class DispatchYogurtCtrl : MonoBehaviour
             return;
         }
 
-        Vector2 wordPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+        Vector2 worldPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 
         if (_isClick)
         {
@@ -29,7 +29,7 @@ public class DispatchYogurtCtrl : MonoBehaviour
         }
         if (Input.GetMouseButtonDown(0))
         {
-            Collider2D coll = Physics2D.OverlapPoint(wordPos);
+            Collider2D coll = Physics2D.OverlapPoint(worldPos);
             if (coll == null)
             {
                 return;

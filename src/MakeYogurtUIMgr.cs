@@ -10,12 +10,12 @@ public class MakeYogurtUIMgr : MonoBehaviour
 
     private void Awake()
     {
-        MessageCenter.AddMsgListener("YogurtStepClick", OnCookieStepClick);
+        MessageCenter.AddMsgListener("YogurtStepClick", OnYogurtStepClick);
     }
 
     protected void OnDestroy()
     {
-        MessageCenter.RemoveMsgListener("YogurtStepClick", OnCookieStepClick);
+        MessageCenter.RemoveMsgListener("YogurtStepClick", OnYogurtStepClick);
     }
 
     /// <summary>
@@ -72,7 +72,7 @@ public class MakeYogurtUIMgr : MonoBehaviour
     /// 按钮点击事件
     /// </summary>
     /// <param name="me"></param>
-    private void OnCookieStepClick(MessageEntity me)
+    private void OnYogurtStepClick(MessageEntity me)
     {
         switch (me.Key)
         {

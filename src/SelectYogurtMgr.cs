@@ -122,7 +122,7 @@ public class SelectYogurtMgr : MonoBehaviour
         {
             _goMask.SetActive(false);
             _goPoint.SetActive(true);
-            CreateGem(9, 0);
+            CreateYogurt(9, 0);
         });
     }
 
@@ -151,23 +151,23 @@ public class SelectYogurtMgr : MonoBehaviour
         _level++;
         if (_level == 1)
         {
-            CreateGem(9, 0);
+            CreateYogurt(9, 0);
         }
         else if (_level == 2)
         {
-            CreateGem(12, 1);
+            CreateYogurt(12, 1);
         }
         else if (_level == 3)
         {
-            CreateGem(16, 2);
+            CreateYogurt(16, 2);
         }
         else if (_level == 4)
         {
-            CreateGem(20, 3);
+            CreateYogurt(20, 3);
         }
         else if (_level == 5)
         {
-            CreateGem(25, 4);
+            CreateYogurt(25, 4);
         }
         else if (_level > 5)
         {
@@ -184,11 +184,11 @@ public class SelectYogurtMgr : MonoBehaviour
     }
 
 
-    private void CreateGem(int gemCount, int conIndex)
+    private void CreateYogurt(int yogurtCount, int conIndex)
     {
-        RandomBadItem(gemCount);
+        RandomBadItem(yogurtCount);
 
-        for (int i = 0; i < gemCount; i++)
+        for (int i = 0; i < yogurtCount; i++)
         {
             int num = Random.Range(1, 4);
             int badNum = Random.Range(1, 4);

@@ -13,10 +13,10 @@ public class YogurtCtrl : MonoBehaviour
     private void Start()
     {
         _btnYogurt = GetComponent<Button>();
-        _btnYogurt.onClick.AddListener(OnBtnGemClick);
+        _btnYogurt.onClick.AddListener(OnBtnYogurtClick);
     }
 
-    private void OnBtnGemClick()
+    private void OnBtnYogurtClick()
     {
         if (IsBadYogurt)
         {
@@ -28,7 +28,7 @@ public class YogurtCtrl : MonoBehaviour
             GameObject parentTrans = GameObject.FindGameObjectWithTag("YogurtPoint");
             _yogurtTrans.SetParent(parentTrans.transform);
             _yogurtTrans.DOScale(0.5f, 1);
-            _yogurtTrans.DOMove(parentTrans.transform.position, 0.5f).onComplete = OnGemMoveComplete;
+            _yogurtTrans.DOMove(parentTrans.transform.position, 0.5f).onComplete = OnYogurtMoveComplete;
 
           
 
@@ -49,7 +49,7 @@ public class YogurtCtrl : MonoBehaviour
 
     }
 
-    private void OnGemMoveComplete()
+    private void OnYogurtMoveComplete()
     {
         Destroy(_yogurtTrans.gameObject);
         MessageCenter.DispatchMessage("FinishOne", null);
