@@ -25,24 +25,23 @@ public class DispatchYogurtMgr : MonoBehaviour
     private GameObject _bubble;
 
     /// <summary>
-    /// _origin1 to _origin3 hold the wanted keys of the current order, one per category.
+    /// The wanted keys of the current order, one per category.
     /// </summary>
-    private string _origin1 = string.Empty;
+    private string _wantedYogurt = string.Empty;
 
-    private string _origin2;
+    private string _wantedCookie;
 
-    private string _origin3;
+    private string _wantedFruit;
 
     [SerializeField]
     private GameObject _ctrl;
 
     /// <summary>
-    /// _temp1 to _temp3 hold the player's latest pick per category and are compared with the
-    /// _origin fields.
+    /// The player's latest pick per category, compared with the wanted keys.
     /// </summary>
-    private string _temp1;
-    private string _temp2;
-    private string _temp3;
+    private string _pickedYogurt;
+    private string _pickedCookie;
+    private string _pickedFruit;
 
     [SerializeField]
     private GameObject[] _roleSides;
@@ -131,18 +130,18 @@ public class DispatchYogurtMgr : MonoBehaviour
     /// </summary>
     private void ShowTips(MessageEntity me)
     {
-        if (me.Key == _origin1)
+        if (me.Key == _wantedYogurt)
         {
             Singleton<Finger_Tips>.Instance.ShowFingerClick(new Vector2(2.5f, -1.6f));
             SetTips(1, new Vector2(2.5f, -1.6f));
         }
-        if (me.Key == _origin2)
+        if (me.Key == _wantedCookie)
         {
             Singleton<Finger_Tips>.Instance.ShowFingerClick(new Vector2(5.5f, -4f));
             SetTips(2, new Vector2(5.5f, -4f));
         }
 
-        if (me.Key == _origin3)
+        if (me.Key == _wantedFruit)
         {
             SetTips(3, Vector2.zero);
             _curYogurt.GetComponent<Collider2D>().enabled = true;
@@ -175,7 +174,7 @@ public class DispatchYogurtMgr : MonoBehaviour
         #region 酸奶
         // Plays the drag prompt once per order when all three picks match; Continue resets
         // _isShowFinger for the next order.
-        if (_temp1 == _origin1 && _temp2 == _origin2 && _temp3 == _origin3 && !_isShowFinger)
+        if (_pickedYogurt == _wantedYogurt && _pickedCookie == _wantedCookie && _pickedFruit == _wantedFruit && !_isShowFinger)
         {
             VoiceManager.Instance.PlayVoices("拖动酸奶递给小朋友");
             Singleton<Finger_Tips>.Instance.ShowFinger(new Vector2(-1.7f, -2.5f), new Vector2(-1.7f, 0f), 1.5f);
@@ -188,25 +187,25 @@ public class DispatchYogurtMgr : MonoBehaviour
 
     /// <summary>
     /// Sorts the clicked key by substring into a category. A later pick in the same category
-    /// overwrites the earlier one, both on the yogurt and in _temp. This needs _curYogurt, which
-    /// exists only after CreateRole's delayed setup.
+    /// overwrites the earlier one, both on the yogurt and in the picked fields. This needs
+    /// _curYogurt, which exists only after CreateRole's delayed setup.
     /// </summary>
     private void OnYogurtItemClick(MessageEntity me)
     {
         if (me.Key.Contains("酸奶"))
         {
             _curYogurt.GetComponent<DispatchYogurt>().SetYogurt(me.Key);
-            _temp1 = me.Key;
+            _pickedYogurt = me.Key;
         }
         if (me.Key.Contains("饼干"))
         {
             _curYogurt.GetComponent<DispatchYogurt>().SetFruit(me.Key);
-            _temp2 = me.Key;
+            _pickedCookie = me.Key;
         }
         if (me.Key.Contains("水果"))
         {
             _curYogurt.GetComponent<DispatchYogurt>().SetCookie(me.Key);
-            _temp3 = me.Key;
+            _pickedFruit = me.Key;
         }
 
         if (_isTips)
@@ -222,7 +221,7 @@ public class DispatchYogurtMgr : MonoBehaviour
     private void OnFinishYogurt(MessageEntity msgEntity)
     {
         #region 判断是否选择正确
-        if (_temp1 == _origin1 && _temp2 == _origin2 && _temp3 == _origin3)
+        if (_pickedYogurt == _wantedYogurt && _pickedCookie == _wantedCookie && _pickedFruit == _wantedFruit)
         {
             Debug.Log("全部选择正确");
             Singleton<AudioManager>.Instance.PlayEffect("闪亮5");
@@ -346,7 +345,7 @@ public class DispatchYogurtMgr : MonoBehaviour
         Destroy(_curRole);
         // Nulls the picks so that neither the Update match check nor the next comparison sees the
         // old selection.
-        _temp1 = _temp2 = _temp3 = null;
+        _pickedYogurt = _pickedCookie = _pickedFruit = null;
         Destroy(_curBubbleItem);
         _bubble.SetActive(false);
         _isShowFinger = false;
@@ -437,15 +436,15 @@ public class DispatchYogurtMgr : MonoBehaviour
         // Random.Range with int bounds excludes the upper bound, so each part is 1 to 3, for
         // example "酸奶2", "饼干1", "水果3", which gives 27 combinations.
         int yogurt = UnityEngine.Random.Range(1, 4);
-        int fruit = UnityEngine.Random.Range(1, 4);
         int cookie = UnityEngine.Random.Range(1, 4);
-        _origin1 = "酸奶" + yogurt;
-        _origin2 = "饼干" + fruit;
-        _origin3 = "水果" + cookie;
+        int fruit = UnityEngine.Random.Range(1, 4);
+        _wantedYogurt = "酸奶" + yogurt;
+        _wantedCookie = "饼干" + cookie;
+        _wantedFruit = "水果" + fruit;
 
         _curBubbleItem = Instantiate(_preYogurt);
         _curBubbleItem.transform.position = new Vector3(2, 2.65f);
-        _curBubbleItem.GetComponent<DispatchYogurt>().SetAll(_origin1, _origin2, _origin3);
+        _curBubbleItem.GetComponent<DispatchYogurt>().SetAll(_wantedYogurt, _wantedCookie, _wantedFruit);
         // The bubble copy uses the same prefab as the player's yogurt, with its collider off so it
         // cannot be dragged.
         _curBubbleItem.GetComponent<Collider2D>().enabled = false;
@@ -456,13 +455,13 @@ public class DispatchYogurtMgr : MonoBehaviour
     {
         // The guided order always uses the first option of each category, so the hints in ShowTips
         // can follow a fixed route.
-        _origin1 = "酸奶1";
-        _origin2 = "饼干1";
-        _origin3 = "水果1";
+        _wantedYogurt = "酸奶1";
+        _wantedCookie = "饼干1";
+        _wantedFruit = "水果1";
 
         _curBubbleItem = Instantiate(_preYogurt);
         _curBubbleItem.transform.position = new Vector3(2, 2.65f);
-        _curBubbleItem.GetComponent<DispatchYogurt>().SetAll(_origin1, _origin2, _origin3);
+        _curBubbleItem.GetComponent<DispatchYogurt>().SetAll(_wantedYogurt, _wantedCookie, _wantedFruit);
         _curBubbleItem.GetComponent<Collider2D>().enabled = false;
         _bubble.SetActive(true);
 

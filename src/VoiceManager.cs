@@ -98,7 +98,7 @@ public class VoiceManager : MonoBehaviour
             _voiceSource.clip = _voiceDictionary[voiceNames[_index]];
             _voiceSource.Play();
             IsFinishEffect = false;
-            StartCoroutine(DelayCallBack1(_voiceSource.clip.length, voiceNames));
+            StartCoroutine(DelayCallBack(_voiceSource.clip.length, voiceNames));
         }
         else
         {
@@ -109,7 +109,7 @@ public class VoiceManager : MonoBehaviour
       
     }
 
-    IEnumerator DelayCallBack1(float time, string[] voiceNames)
+    IEnumerator DelayCallBack(float time, string[] voiceNames)
     {
 
         yield return new WaitForSeconds(time);

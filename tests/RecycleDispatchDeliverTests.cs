@@ -92,7 +92,7 @@ public class RecycleDispatchDeliverTests : Play
     static string Wrong(string yogurt) => "酸奶" + (yogurt[2] == '1' ? 2 : 1);
 
     DispatchYogurtMgr Mgr => Find("DispatchYogurtMgr").GetComponent<DispatchYogurtMgr>();
-    string[] Order => new[] { "_origin1", "_origin2", "_origin3" }.Select(f => Field<string>(Mgr, f)).ToArray();
+    string[] Order => new[] { "_wantedYogurt", "_wantedCookie", "_wantedFruit" }.Select(f => Field<string>(Mgr, f)).ToArray();
     string Role => "Role" + (Field<int>(Mgr, "_curRoleIndex") + 1) + "(Clone)";
     const string Give = "drag -1.7 -2.5 -1.7 0\n";
     // the kid orders 4.5 s after the panel; the guided order (all 1), the next kid 7.5 s later
@@ -126,7 +126,7 @@ public class RecycleDispatchDeliverTests : Play
         Run(Start);
         // cookie row covered, yogurt not draggable yet
         var output = Run(TapItem("饼干1") + Give + "wait 0.5");
-        Assert.Null(Field<string>(Mgr, "_temp2"));
+        Assert.Null(Field<string>(Mgr, "_pickedCookie"));
         Assert.Equal(new Vector3(-1.7f, -2.5f), Field<GameObject>(Mgr, "_curYogurt").transform.position);
         // another flavour keeps the hint on the yogurt row
         output = Run(TapItem("酸奶2"));
