@@ -118,7 +118,7 @@ public class BgManager : MonoBehaviour
             {
                 _curItem.GetComponent<SpriteRenderer>().sortingOrder = 6;
             }
-            _curItem.transform.localPosition = _points[i].transform.position;
+            _curItem.transform.localPosition = _points[i].position;
         }
 
     }
@@ -135,7 +135,7 @@ public class BgManager : MonoBehaviour
 
         goEnergy.transform.SetParent(go.transform); 
         int index = Random.Range(0, _ePoints.Length);
-        goEnergy.transform.localPosition = _ePoints[index].transform.localPosition;
+        goEnergy.transform.localPosition = _ePoints[index].localPosition;
 
     }
 }

@@ -57,7 +57,7 @@ public static class LanguageLocalization
     {
         // Any value other than "Chinese" selects English.
         string path = lang == "Chinese" ? Chinese : English;
-        IsChinese = lang == "Chinese" ? true : false;
+        IsChinese = lang == "Chinese";
         // Only the first call fills the dictionary. A later call with another language changes
         // IsChinese and GetSprite's folder but keeps the first text.
         if (_languageDict == null)

@@ -119,7 +119,7 @@ public class MoveToTarget_Base : MonoBehaviour {
             transform.SetParent(Target.transform);
             transform.DOScale(_originScale + new Vector3(0.2f, 0.2f, 0.2f), 0.3f).onComplete = OnDoScaleComplete;
 
-            transform.DOLocalMove(Vector3.zero + Offset, 0.3f);
+            transform.DOLocalMove(Offset, 0.3f);
             _isCanMove = false;
             if (Singleton<Finger_Tips>.Instance != null)
             {

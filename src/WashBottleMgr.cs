@@ -24,7 +24,7 @@ public class WashBottleMgr : MonoBehaviour
         _cupPos = _goCup.transform.position;
         _psGun = _goGun.GetComponentInChildren<ParticleSystem>();
         _psCup = _goCup.GetComponentInChildren<ParticleSystem>();
-        CupDown(new System.Action(GunDown));
+        CupDown(GunDown);
         SingletonMono<WaitToDoSomething>.Instance.WaitForTimeToDo(4, delegate
         {
             Singleton<Finger_Tips>.Instance.ShowFingerHold(new Vector2(1f, 1.5f));
@@ -64,8 +64,7 @@ public class WashBottleMgr : MonoBehaviour
             }
             if (col2D.gameObject == _goGun)
             {
-                float tempY = Mathf.Clamp(pos.x, -0.25f, 0.25f);
-                _goGun.transform.position = new Vector3(tempY, _goGun.transform.position.y);
+                _goGun.transform.position = new Vector3(Mathf.Clamp(pos.x, -0.25f, 0.25f), _goGun.transform.position.y);
             }
             _timer += Time.deltaTime;
             if (_timer >= 3)

@@ -24,7 +24,7 @@ public class YogurtCtrl : MonoBehaviour
             _btnYogurt.interactable = false;
             Singleton<AudioManager>.Instance.PlayEffect("闪亮4", false);
             VoiceManager.Instance.PlayVoices("太棒啦");
-            _yogurtTrans = transform.GetChild(0).transform;
+            _yogurtTrans = transform.GetChild(0);
             GameObject parentTrans = GameObject.FindGameObjectWithTag("YogurtPoint");
             _yogurtTrans.SetParent(parentTrans.transform);
             _yogurtTrans.DOScale(0.5f, 1);
